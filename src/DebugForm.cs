@@ -1359,7 +1359,7 @@ namespace form
 			actionStructIndex_[2] = AppData.ClampMin(AppData.Search(actionStructList_[2], chara.equipImages_[1]), 0);
 			for (int index = 2; index < chara.equipImages_.Length; index++)
 			{
-				actionStructIndex_[index + 1] = AppData.Search(actionStructList_[index + 2], chara.equipImages_[index]);
+				actionStructIndex_[index + 1] = AppData.Search(actionStructList_[index + 1], chara.equipImages_[index]);
 			}
 
 			ChangeActionEquip();

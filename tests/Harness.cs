@@ -15,10 +15,12 @@ public class Harness
 
 	protected AppData apdat_;
 	protected DebugForm menu_ = new DebugForm();
-	protected Graphics g_ = new Graphics(new Image(240, 256, 0));
+	protected Image screen_ = new Image(240, 256, 0);
+	protected Graphics g_;
 
 	public Harness()
 	{
+		g_ = new Graphics(screen_);
 		AppData.instance_ = null;
 		apdat_ = AppData.GetInstance();
 		Canvas.GetInstance().SetKeyState(0);
