@@ -68,6 +68,7 @@ public class PreviewTests : Harness
 	{
 		Run(13);
 		Press(Right);
+		Assert.Equal(new[] { "切替", "戻る", null, null }, Top.softLabel_);
 		Press(F1);
 		Press(Right);
 		Assert.Equal(2, apdat_.characters_[1].head_);
