@@ -56,6 +56,6 @@ public class Harness
 
 	protected T Field<T>(string name)
 	{
-		return (T)typeof(DebugForm).GetField(name, BindingFlags.NonPublic | BindingFlags.Instance | BindingFlags.Static).GetValue(menu_);
+		return (T)typeof(DebugForm).GetField(name, BindingFlags.NonPublic | BindingFlags.Instance).GetValue(menu_);
 	}
 }
