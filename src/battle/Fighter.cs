@@ -6,7 +6,6 @@ namespace battle
 	/// <summary>A character in battle, with its own copy of the equipment.</summary>
 	public class Fighter
 	{
-		public int side_;
 		public int chara_;
 		public int[] equip_;
 		public int frame_;
@@ -18,7 +17,6 @@ namespace battle
 
 		public Fighter(int side, int chara)
 		{
-			side_ = side;
 			chara_ = chara;
 			equip_ = AppData.ArrayCopy(GetCharacter().equip_);
 		}

@@ -55,7 +55,8 @@ namespace data
 		public int GetSoldierType() { return soldierType_; }
 		public int GetMotionType() { return motionType_; }
 
-		ItemData GetEquipItem(int index)
+		/// <summary>The item in equipment slot index, or null.</summary>
+		public ItemData GetEquipItem(int index)
 		{
 			return equip_[index] != -1 ? AppData.GetInstance().itemData_[equip_[index]] : null;
 		}

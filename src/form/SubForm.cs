@@ -76,7 +76,6 @@ namespace form
 			if (speaker_ >= 0)
 			{
 				apdat.DrawHuman(g, 18, 176, 3, 0, speaker_, 0, -1, -1);
-				g.SetColor(255, 255, 255);
 				g.DrawString(apdat.characters_[speaker_].name_, 14, 154);
 				x = 60;
 			}

@@ -278,7 +278,8 @@ namespace main
 		/// <summary>The weapon's own seb when it has one, else seb.</summary>
 		public int GetEquipSeb(Character chara, int seb)
 		{
-			return chara.equip_[0] != -1 && itemData_[chara.equip_[0]].seb_ != -1 ? itemData_[chara.equip_[0]].seb_ : seb;
+			ItemData weapon = chara.GetEquipItem(0);
+			return weapon != null && weapon.seb_ != -1 ? weapon.seb_ : seb;
 		}
 
 		public int GetRotateBody(int seb, int dir)
