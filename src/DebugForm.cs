@@ -1472,7 +1472,7 @@ namespace form
 			var menu = GetText();
 			g.SetColor(Graphics.GetColorOfRGB(0, 0, 0));
 			g.FillRect(0, 0, view_.GetGameWidth(), view_.GetGameHeight());
-			if (state_ == 0)
+			if (state_ == STATE_MAIN)
 			{
 				int size = (view_.GetGameHeight() - 14) / 14;
 				// The scroll bar touch area reports the highest row and page size so dragging maps
