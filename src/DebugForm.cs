@@ -657,7 +657,7 @@ namespace form
 								// tables, and their models are unlocked.
 								if (mapchip.GetModelId() == 51)
 								{
-									if (!apdat_.chipModels_[(int)mapchip.groundModel_].Check(16))
+									if (!apdat_.chipModels_[mapchip.groundModel_].Check(16))
 									{
 										apdat_.map_.Destruct(mapchip);
 									}
@@ -740,7 +740,7 @@ namespace form
 								ChipModel model = mapchip.GetModel();
 								if (mapchip.GetModelId() == 51)
 								{
-									if (!apdat_.chipModels_[(int)mapchip.groundModel_].Check(16))
+									if (!apdat_.chipModels_[mapchip.groundModel_].Check(16))
 									{
 										apdat_.map_.Destruct(mapchip);
 									}
@@ -949,7 +949,6 @@ namespace form
 				// The action state reads its character from the fighter, which was rebuilt by
 				// ChangeActionCharacter.
 				Character chara = actionFighter_.GetCharacter();
-				int motionFlag = chara.GetMotionType();
 				int armsType = chara.GetArmsType();
 
 				// 遠隔攻撃
@@ -1023,7 +1022,7 @@ namespace form
 					{
 						// Either direction toggles flag 1 and restarts the motion, because the
 						// lists of available motions depend on this flag.
-						if ((canvas_.CheckKeyRepeat(65536) || canvas_.CheckKeyRepeat(262144)))
+						if (canvas_.CheckKeyRepeat(65536) || canvas_.CheckKeyRepeat(262144))
 						{
 							if (actionFighter_.Check(1))
 								actionFighter_.flag_ = BitUtil.Off(actionFighter_.flag_, 1);
@@ -1374,7 +1373,6 @@ namespace form
 		void UpdateActionMotion()
 		{
 			Character chara = actionFighter_.GetCharacter();
-			int type = chara.GetMotionType();
 			int id = actionBaseMotions_ != null ? actionBaseMotions_[actionBaseIndex_] : 0;
 
 			java.util.Vector vec = new java.util.Vector();
@@ -1514,8 +1512,6 @@ namespace form
 			}
 			else if (state_ == STATE_CHARA && !MyConfig.DEBUGWINDOW_LITE)
 			{
-				int col = color_;
-
 				// The modulo keeps the counter non-negative.
 				frame_ = (frame_ + 1) % int.MaxValue;
 				int cha = charaList_[chara_];
@@ -1727,7 +1723,7 @@ namespace form
 						}
 						else
 						{
-							g.DrawString((long)actionStructList_[index][actionStructIndex_[index]], 180, i, 2);
+							g.DrawString(actionStructList_[index][actionStructIndex_[index]], 180, i, 2);
 						}
 						if (index == actionSelect_)
 						{
