@@ -197,18 +197,18 @@ namespace form
 			// Action preview candidates skip type 3 characters and characters whose status 0 is
 			// not positive. A candidate also needs a first equipment image other than -1.
 			java.util.Vector useCharas = new java.util.Vector();
-			for (int lord = 0; lord < apdat_.characters_.Length; ++lord)
+			for (int index = 0; index < apdat_.characters_.Length; ++index)
 			{
-				Character chara = apdat_.characters_[lord];
+				Character chara = apdat_.characters_[index];
 				if (chara == null)
 					continue;
 				if (chara.type_ == 3)
 					continue;
 				if (chara.GetStatus(0) <= 0)
 					continue;
-				if (apdat_.characters_[lord].equipImages_ != null && apdat_.characters_[lord].equipImages_.Length > 0 && apdat_.characters_[lord].equipImages_[0] != -1)
+				if (apdat_.characters_[index].equipImages_ != null && apdat_.characters_[index].equipImages_.Length > 0 && apdat_.characters_[index].equipImages_[0] != -1)
 				{
-					useCharas.AddElement(new JInteger(lord));
+					useCharas.AddElement(new JInteger(index));
 				}
 			}
 			actionCharas_ = apdat_.IntegerVectorToIntAry(useCharas);
@@ -243,7 +243,7 @@ namespace form
 			}
 
 			// 構造画像変更データ作成
-			var arm = new java.util.Vector();
+			var structLists = new java.util.Vector();
 
 			vec = new java.util.Vector();
 			for (int index = 0; index < apdat_.resHead_.img.Length; ++index)
@@ -253,7 +253,7 @@ namespace form
 					continue;
 				vec.AddElement(new JInteger(index));
 			}
-			arm.AddElement(apdat_.IntegerVectorToIntAry(vec));
+			structLists.AddElement(apdat_.IntegerVectorToIntAry(vec));
 
 			java.util.Vector[] v = new java.util.Vector[3] { new java.util.Vector(), new java.util.Vector(), new java.util.Vector() };
 			// The general list starts with -1, so an extra slot can be set to no image.
@@ -271,15 +271,15 @@ namespace form
 					v[2].AddElement(new JInteger(index));
 			}
 
-			arm.AddElement(apdat_.IntegerVectorToIntAry(v[0]));
-			arm.AddElement(apdat_.IntegerVectorToIntAry(v[1]));
-			arm.AddElement(apdat_.IntegerVectorToIntAry(v[2]));
-			arm.AddElement(apdat_.IntegerVectorToIntAry(v[2]));
-			arm.AddElement(apdat_.IntegerVectorToIntAry(v[2]));
-			arm.AddElement(apdat_.IntegerVectorToIntAry(v[2]));
-			actionStructList_ = new int[arm.Size()][];
+			structLists.AddElement(apdat_.IntegerVectorToIntAry(v[0]));
+			structLists.AddElement(apdat_.IntegerVectorToIntAry(v[1]));
+			structLists.AddElement(apdat_.IntegerVectorToIntAry(v[2]));
+			structLists.AddElement(apdat_.IntegerVectorToIntAry(v[2]));
+			structLists.AddElement(apdat_.IntegerVectorToIntAry(v[2]));
+			structLists.AddElement(apdat_.IntegerVectorToIntAry(v[2]));
+			actionStructList_ = new int[structLists.Size()][];
 			for (int index = 0; index < actionStructList_.Length; ++index)
-				actionStructList_[index] = (int[])arm.ElementAt(index);
+				actionStructList_[index] = (int[])structLists.ElementAt(index);
 			actionStructIndex_ = new int[actionStructList_.Length];
 			AppData.ArrayInit(actionStructIndex_, 0);
 
@@ -291,12 +291,12 @@ namespace form
 			talks_ = new Vector();
 			for (int index = 0; index < AppData.talks_.Length; index++)
 			{
-				var i = new TalkObject();
-				i.chara_ = -1;
-				i.text_ = AppData.talks_[index];
-				i.arg_ = String.Empty;
-				i.data_ = true;
-				talks_.Add(i);
+				var talk = new TalkObject();
+				talk.chara_ = -1;
+				talk.text_ = AppData.talks_[index];
+				talk.arg_ = String.Empty;
+				talk.data_ = true;
+				talks_.Add(talk);
 			}
 
 			for (int index = 0; index < apdat_.characters_.Length; index++)
@@ -308,33 +308,33 @@ namespace form
 				{
 					for (int j = 0; j < chara.specialExecTalkText_.Length; j++)
 					{
-						TalkObject i = new TalkObject();
-						i.chara_ = chara.id_;
-						i.text_ = "" + chara.id_ + "\t" + chara.specialExecTalkType_ + "\t" + -1 + "\t" + chara.specialExecTalkText_[j];
-						i.arg_ = "";
-						talks_.Add(i);
+						TalkObject talk = new TalkObject();
+						talk.chara_ = chara.id_;
+						talk.text_ = "" + chara.id_ + "\t" + chara.specialExecTalkType_ + "\t" + -1 + "\t" + chara.specialExecTalkText_[j];
+						talk.arg_ = "";
+						talks_.Add(talk);
 					}
 				}
 				if (chara.specialEmployTalkText_ != null)
 				{
 					for (int j = 0; j < chara.specialEmployTalkText_.Length; j++)
 					{
-						TalkObject i = new TalkObject();
-						i.chara_ = chara.id_;
-						i.text_ = "" + chara.id_ + "\t" + chara.specialEmployTalkType_ + "\t" + -1 + "\t" + chara.specialEmployTalkText_[j];
-						i.arg_ = "";
-						talks_.Add(i);
+						TalkObject talk = new TalkObject();
+						talk.chara_ = chara.id_;
+						talk.text_ = "" + chara.id_ + "\t" + chara.specialEmployTalkType_ + "\t" + -1 + "\t" + chara.specialEmployTalkText_[j];
+						talk.arg_ = "";
+						talks_.Add(talk);
 					}
 				}
 				if (chara.specialComeTalkText_ != null)
 				{
 					for (int j = 0; j < chara.specialComeTalkText_.Length; j++)
 					{
-						TalkObject i = new TalkObject();
-						i.chara_ = chara.id_;
-						i.text_ = "" + chara.id_ + "\t" + chara.specialComeTalkType_ + "\t" + -1 + "\t" + chara.specialComeTalkText_[j];
-						i.arg_ = "";
-						talks_.Add(i);
+						TalkObject talk = new TalkObject();
+						talk.chara_ = chara.id_;
+						talk.text_ = "" + chara.id_ + "\t" + chara.specialComeTalkType_ + "\t" + -1 + "\t" + chara.specialComeTalkText_[j];
+						talk.arg_ = "";
+						talks_.Add(talk);
 					}
 				}
 			}
@@ -352,12 +352,12 @@ namespace form
 							continue;
 						for (int n = 0; n < lord.specialTalkText_[j].Length; n++)
 						{
-							TalkObject i = new TalkObject();
-							i.chara_ = lord.specialTalkChara_[j];
+							TalkObject talk = new TalkObject();
+							talk.chara_ = lord.specialTalkChara_[j];
 							// A lord line without a fixed speaker goes to the best-scoring
 							// candidate among the lord's joined characters and the first series
 							// entry of each soldier with a positive ratio.
-							if (i.chara_ == -1)
+							if (talk.chara_ == -1)
 							{
 								var charas = new java.util.Vector();
 								for (int m = 0; m < lord.joinCharacters_.Length; m++)
@@ -382,35 +382,35 @@ namespace form
 								// character. A strict comparison means the earlier candidate wins
 								// a tie, and no candidates leaves the speaker at -1.
 								int max = int.MinValue;
-								int is_ = -1;
+								int speaker = -1;
 								for (int m = 0; m < charas.Size(); m++)
 								{
 									Character chara = (Character)charas.ElementAt(m);
-									int ratio = chara.ratioValue_;
+									int score = chara.ratioValue_;
 									if (!chara.Check(128))
-										ratio += 1000;
-									ratio *= 100;
+										score += 1000;
+									score *= 100;
 									if (chara.GetSoldierType() == 0)
-										ratio += 4;
+										score += 4;
 									if (chara.GetSoldierType() == 1)
-										ratio += 1;
+										score += 1;
 									if (chara.GetSoldierType() == 2)
-										ratio += 2;
+										score += 2;
 									if (chara.GetSoldierType() == 3)
-										ratio += 3;
+										score += 3;
 									if (chara.type_ == 3)
-										ratio /= 100;
-									if (max < ratio)
+										score /= 100;
+									if (max < score)
 									{
-										max = ratio;
-										is_ = chara.id_;
+										max = score;
+										speaker = chara.id_;
 									}
 								}
-								i.chara_ = is_;
+								talk.chara_ = speaker;
 							}
-							i.text_ = "" + i.chara_ + "\t" + lord.specialTalkType_[j] + "\t" + -1 + "\t" + lord.specialTalkText_[j][n];
-							i.arg_ = "";
-							talks_.Add(i);
+							talk.text_ = "" + talk.chara_ + "\t" + lord.specialTalkType_[j] + "\t" + -1 + "\t" + lord.specialTalkText_[j][n];
+							talk.arg_ = "";
+							talks_.Add(talk);
 						}
 					}
 				}
@@ -955,8 +955,8 @@ namespace form
 				for (int index = flight_.Size() - 1; index >= 0; --index)
 				{
 					int[] values = (int[])flight_.ElementAt(index);
-					FlightData base2 = apdat_.flightData_[values[0]];
-					values[1] += base2.speed_;
+					FlightData flight = apdat_.flightData_[values[0]];
+					values[1] += flight.speed_;
 					values[3] += 1;
 					if (260 < values[1])
 					{
@@ -1115,12 +1115,12 @@ namespace form
 					}
 					if (index != actionStructIndex_[actionSelect_])
 					{
-						int count = actionStructList_[actionSelect_][actionStructIndex_[actionSelect_]];
+						int image = actionStructList_[actionSelect_][actionStructIndex_[actionSelect_]];
 						// Row 0 sets the head. Row n sets equipment image n - 1, and the image
 						// array grows with -1 padding when needed.
 						if (actionSelect_ == 0)
 						{
-							chara.head_ = count;
+							chara.head_ = image;
 						}
 						else
 						{
@@ -1132,7 +1132,7 @@ namespace form
 								JSystem.Arraycopy(chara.equipImages_, 0, copy, 0, chara.equipImages_.Length);
 								chara.equipImages_ = copy;
 							}
-							chara.equipImages_[j] = count;
+							chara.equipImages_[j] = image;
 						}
 						chara.UpdateRenderInfo();
 					}
@@ -1246,9 +1246,9 @@ namespace form
 								ty += bodySprite[7];
 							}
 
-							ItemData i = actionFighter_.GetEquip(0);
-							if (i != null)
-								tx += i.length_;
+							ItemData weapon = actionFighter_.GetEquip(0);
+							if (weapon != null)
+								tx += weapon.length_;
 							effect_.AddElement(new object[] { new int[] { tx, ty, 0, apdat_.GetRotateBody(motion.effectSeb_, 1), motion.effectSpeed_[actionFighter_.posture_] }, motion.effectFrames_[actionFighter_.posture_][newFrame] });
 						}
 
